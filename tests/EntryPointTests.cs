@@ -72,6 +72,7 @@ namespace Tests
         [InlineData(LogEventLevel.Debug, false, "WARN 1,5 kg")]
         [InlineData(LogEventLevel.Error, false, "ERROR 1,5 kg")]
         [InlineData(LogEventLevel.Error, true, "ERROR 1,5 kg System.TimeoutException: no answer")]
+        [InlineData(LogEventLevel.Fatal, true, "ERROR 1,5 kg System.TimeoutException: no answer")]
         public void HostLogSinkWritesEachLevelWithTheFormatProvider(LogEventLevel level, bool withException, string line)
         {
             var logger = new LoggerConfiguration()

@@ -24,19 +24,21 @@ namespace Plugin.LogEventSinks
 
             switch (logEvent.Level)
             {
-                // An Error with an exception passes the exception to the host log; an Error
-                // without one logs the text alone.
+                // An Error or Fatal with an exception passes the exception to the host log; one
+                // without it logs the text alone.
                 case LogEventLevel.Error when logEvent.Exception != null:
+                case LogEventLevel.Fatal when logEvent.Exception != null:
                     PluginContext.Log.Error(logText, logEvent.Exception);
                     break;
                 case LogEventLevel.Error:
+                case LogEventLevel.Fatal:
                     PluginContext.Log.Error(logText);
                     break;
                 case LogEventLevel.Information:
                     PluginContext.Log.Info(logText);
                     break;
-                // Every level not matched above, including Debug, Verbose and Fatal, is written as
-                // a warning.
+                // Every level not matched above, including Debug and Verbose, is written as a
+                // warning.
                 default:
                     PluginContext.Log.Warn(logText);
                     break;
